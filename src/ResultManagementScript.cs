@@ -187,7 +187,7 @@ public class ResultManagementScript : MonoBehaviour
     public void RestartButtonClicked()
     {
         SingletonMonoBehaviour<AudioManager>.Instance.AttachBGMSource.Stop();
-        SceneManager.LoadScene("Stage");
+        SceneManager.LoadScene("STAGE1");
     }
 
     //タイトルボタンが押された場合

@@ -159,7 +159,7 @@ public class TitleManagementScript : MonoBehaviour {
 		canvasAnimTitle.gameObject.SetActive(false);
 	}
     
-	void LoadGameScene()
+	public void LoadGameScene()
 	{
 		
 		// The active transition UI doubles as a guard against starting the load twice.
