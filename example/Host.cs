@@ -33,7 +33,7 @@ public class Host
     public string Run(string command)
     {
         string[] words = command.Trim().Split(' ', 2);
-        string rest = words.Length > 1 ? words[1] : "";
+        string rest = words.Length > 1 ? words[1] : "", scene = SceneManager.GetActiveScene().name;
         switch (words[0])
         {
             case "wait": Frames(int.Parse(rest)); break;
@@ -43,6 +43,8 @@ public class Host
             case "type": Type(rest); Frames(1); break;
             default: return "commands: wait N | press KEY | hold KEY N | click NAME | type TEXT\n";
         }
+        // A new scene is shown once it has started.
+        if (scene != SceneManager.GetActiveScene().name) Frames(1);
         return Screen();
     }
 

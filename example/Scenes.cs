@@ -13,6 +13,7 @@ public static partial class Scenes
     {
         Engine.scenes["LoadingScene"] = Loading;
         Engine.scenes["TitleScene"] = Title;
+        Engine.scenes["ConfigScene"] = Config;
     }
 
     // PlayerInfo and AudioManager keep themselves across scenes; a scene brings them only when none is kept yet.
@@ -85,5 +86,25 @@ public static partial class Scenes
         title.canvasAnimTitle = Make("TitleIntro", canvas, false);
         Picture("TitleLogo", title.canvasAnimTitle, "Sprites/TitleLogo");
         title.seniUI = Make("Transition", canvas, false);
+    }
+
+    static void Config()
+    {
+        Kept();
+        GameObject canvas = Make("Canvas");
+        ConfigManager config = Make("ConfigManager", canvas).AddComponent<ConfigManager>();
+        config.playerImage = Picture("PlayerImage", canvas);
+        config.nameText = Label("Name", canvas);
+        config.coinText = Label("Coin", canvas);
+        config.yuriText = Label("Yuri", canvas);
+        config.itemSprite = Picture("ItemImage", canvas);
+        config.bgmText = Label("BGM", canvas);
+        GameObject input = Make("NameInput", canvas);
+        input.AddComponent<InputField>().onEndEdit.AddListener(text => input.GetComponent<InputManager>().InputLogger());
+        input.AddComponent<InputManager>();
+        BGMListManager list = Make("BGMList", canvas).AddComponent<BGMListManager>();
+        Set(list, "bgmIds", new[] { 0, 1, 2, 3, 4, 5 });
+        Set(list, "shopContent", Make("BGMContent", canvas).transform);
+        Click("BackButton", canvas, config.PlayBackSE, config.LoadTitleScene);
     }
 }
