@@ -14,6 +14,9 @@ public static partial class Scenes
         Engine.scenes["LoadingScene"] = Loading;
         Engine.scenes["TitleScene"] = Title;
         Engine.scenes["ConfigScene"] = Config;
+        Engine.scenes["ShopScene"] = Shop;
+        Engine.scenes["ShopSceneBGM"] = ShopBGM;
+        Engine.scenes["ShopSceneSprite"] = () => ShopMenu(Make("Canvas"));
     }
 
     // PlayerInfo and AudioManager keep themselves across scenes; a scene brings them only when none is kept yet.
@@ -106,5 +109,64 @@ public static partial class Scenes
         Set(list, "bgmIds", new[] { 0, 1, 2, 3, 4, 5 });
         Set(list, "shopContent", Make("BGMContent", canvas).transform);
         Click("BackButton", canvas, config.PlayBackSE, config.LoadTitleScene);
+    }
+
+    static void Shop()
+    {
+        GameObject canvas = Make("Canvas");
+        GameObject yesNo = YesNoCanvas(canvas);
+        ShowItemData shown = yesNo.AddComponent<ShowItemData>();
+        shown.image = Picture("ItemImage", yesNo);
+        shown.itemName = Label("ItemName", yesNo);
+        shown.price = Label("ItemPrice", yesNo);
+        GameObject shop = Make("ShopController", canvas);
+        shop.AddComponent<ShopController>();
+        ShopList(shop.AddComponent<CreateShopItem>(), "itemIds", new[] { 1, 2, 3, 4, 5, 6, 7, 8 }, yesNo);
+        CoinManager coins = shop.AddComponent<CoinManager>();
+        Set(coins, "yesNoCanvas", yesNo);
+        Set(coins, "coinText", Label("Coin", canvas));
+        ShopMenu(canvas);
+    }
+
+    static void ShopBGM()
+    {
+        GameObject canvas = Make("Canvas");
+        GameObject yesNo = YesNoCanvas(canvas);
+        ShowBGMData shown = yesNo.AddComponent<ShowBGMData>();
+        shown.bgmName = Label("BGMName", yesNo);
+        shown.price = Label("BGMPrice", yesNo);
+        GameObject shop = Make("ShopBGM", canvas);
+        ShopList(shop.AddComponent<CreateShopBGM>(), "bgmIds", new[] { 0, 1, 2, 3, 4, 5 }, yesNo);
+        YuriManager yuri = shop.AddComponent<YuriManager>();
+        Set(yuri, "yesNoCanvas", yesNo);
+        Set(yuri, "yuriText", Label("Yuri", canvas));
+        ShopMenu(canvas);
+    }
+
+    static void ShopList(MonoBehaviour list, string ids, int[] values, GameObject yesNo)
+    {
+        Set(list, ids, values);
+        Set(list, "shopContent", Make("ShopContent", list.gameObject).transform);
+        Set(list, "yesNoCanvas", yesNo);
+    }
+
+    // Yes and No also close the canvas, as the scene's buttons do.
+    static GameObject YesNoCanvas(GameObject canvas)
+    {
+        GameObject yesNo = Make("YesNoCanvas", canvas, false);
+        GameObject panel = Make("YesNoPanel", yesNo);
+        Click("Yes", panel, () => yesNo.SetActive(false));
+        Click("No", panel, () => yesNo.SetActive(false));
+        return yesNo;
+    }
+
+    static void ShopMenu(GameObject canvas)
+    {
+        Kept();
+        ShopManager menu = Make("ShopManager", canvas).AddComponent<ShopManager>();
+        Click("BackButton", canvas, menu.LoadTitleScene);
+        Click("ItemShopButton", canvas, menu.LoadItemShopScene);
+        Click("BGMShopButton", canvas, menu.LoadBGMShopScene);
+        Click("SpriteShopButton", canvas, menu.LoadSpriteShopScene);
     }
 }
