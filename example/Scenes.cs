@@ -1,4 +1,5 @@
 using System.Reflection;
+using UnityStandardAssets.ImageEffects;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -17,6 +18,7 @@ public static partial class Scenes
         Engine.scenes["ShopScene"] = Shop;
         Engine.scenes["ShopSceneBGM"] = ShopBGM;
         Engine.scenes["ShopSceneSprite"] = () => ShopMenu(Make("Canvas"));
+        Engine.scenes["STAGE1"] = Stage1;
     }
 
     // PlayerInfo and AudioManager keep themselves across scenes; a scene brings them only when none is kept yet.
@@ -168,5 +170,86 @@ public static partial class Scenes
         Click("ItemShopButton", canvas, menu.LoadItemShopScene);
         Click("BGMShopButton", canvas, menu.LoadBGMShopScene);
         Click("SpriteShopButton", canvas, menu.LoadSpriteShopScene);
+    }
+
+    static void Stage1()
+    {
+        Kept();
+        GameObject canvas = Make("CanvasGame");
+        // Stands for the prefab assets: never active itself, only copied.
+        GameObject prefabs = Make("Prefabs", null, false);
+        GameManagerSTAGE1 gm = Make("GameManagerSTAGE1", canvas).AddComponent<GameManagerSTAGE1>();
+        gm.canvasGame = canvas;
+        gm.scoreText = Label("Score", canvas).gameObject;
+        gm.hpText = Label("HP", canvas).gameObject;
+        gm.itemSprite = Picture("ItemSprite", canvas).gameObject;
+        gm.profileImage = Picture("ProfileImage", canvas);
+        gm.profileName = Label("ProfileName", canvas);
+        gm.hpBar = Picture("HPBar", canvas).gameObject;
+        gm.tensionBar = Picture("TensionBar", canvas).gameObject;
+        gm.message = Label("Message", canvas);
+        GameObject gameOver = Make("GameOver", canvas, false);
+        gm.gameOverPanelWindow = gameOver.AddComponent<Window>();
+        Click("Title", gameOver, gm.LoadTitleScene);
+        Click("Result", gameOver, gm.LoadResultScene);
+        gm.ctt = Make("CTT", canvas, false).AddComponent<CTTDemoManager>();
+        gm.mainCamera = new GameObject("Main Camera");
+        foreach (System.Type effect in new[] { typeof(NoiseAndScratches), typeof(NoiseAndGrain), typeof(MotionBlur), typeof(SepiaTone) })
+        {
+            ((Behaviour)gm.mainCamera.AddComponent(effect)).enabled = false;
+        }
+        gm.itemPrefab = Body("SpecialItem", prefabs, "SpecialItem", null, 100);
+        Picture("ImageDamage", canvas).gameObject.AddComponent<FlushController>();
+
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject ground = Body("Ground", canvas, "Ground", null, 100, false);
+            ground.GetComponent<BoxCollider2D>().size = new Vector2(3200, 100);
+            ground.transform.localPosition = new Vector3(3200 * i, -420, 0);
+            ground.AddComponent<Ground>();
+        }
+
+        GameObject playerObject = Body("Player", canvas, "Player", null, 100, false);
+        playerObject.transform.localPosition = new Vector3(-400, -320, 0);
+        Rigidbody2D body = playerObject.AddComponent<Rigidbody2D>();
+        body.gravityScale = 200;
+        // Sealed: no moving sideways until an item unseals the player.
+        body.constraints = RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation;
+        playerObject.AddComponent<AudioSource>().clip = Resources.Load("Audio/SE/DAMAGE") as AudioClip;
+        PlayerSTAGE1 player = playerObject.AddComponent<PlayerSTAGE1>();
+        player.playerImage = playerObject.GetComponent<Image>();
+        (player.jumpForce, player.jumpThreshold, player.runForce, player.runSpeed, player.runThreshold) = (80000, 50, 60, 600, 1);
+        player.equipment = Picture("Equipment", playerObject, null, false).gameObject;
+        player.equipSprites = new[] { Resources.Load("Sprites/Equip/Shield") as Sprite, Resources.Load("Sprites/Equip/Gun") as Sprite };
+        player.bulletPrefab = Body("Bullet", prefabs, "Untagged", "Sprites/Stage/Bullet", 40);
+        player.bulletPrefab.AddComponent<Bullet>();
+        player.bulletSpawnPoint = canvas.transform;
+        player.icePrefab = Picture("Ice", prefabs, "Sprites/Stage/Ice").gameObject;
+        player.iceSpawnPoint = canvas.transform;
+        player.scoreFlush = Label("ScoreFlush", canvas).gameObject;
+        player.scoreFlush.AddComponent<ScoreFlushController>();
+
+        SpawnerScript spawner = Make("Spawner", canvas).AddComponent<SpawnerScript>();
+        GameObject yuri = Pickup("Yuri", prefabs, 100);
+        yuri.layer = 9;
+        GameObject enemy = Body("Enemy", prefabs, "Enemy", "Sprites/Stage/Enemy", 100);
+        enemy.AddComponent<Enemy>();
+        spawner.items = new[] { Pickup("Coin", prefabs, 50), Pickup("RedCoin", prefabs, 200), yuri, enemy };
+    }
+
+    static GameObject Body(string name, GameObject parent, string tag, string sprite, float size, bool trigger = true)
+    {
+        GameObject g = Picture(name, parent, sprite).gameObject;
+        g.tag = tag;
+        BoxCollider2D box = g.AddComponent<BoxCollider2D>();
+        (box.size, box.isTrigger) = (new Vector2(size, size), trigger);
+        return g;
+    }
+
+    static GameObject Pickup(string name, GameObject prefabs, int point)
+    {
+        GameObject item = Body(name, prefabs, "Item", "Sprites/Stage/" + name, 60);
+        item.AddComponent<MoveItems>().point = point;
+        return item;
     }
 }
