@@ -242,4 +242,119 @@ public class StageTests : GameTest
             => new[] { a.Item1 - b.Item1, a.Item2 - b.Item2, a.Item3 - b.Item3, a.Item4 - b.Item4 }.All(d => System.Math.Abs(d) < 0.01f || System.Math.Abs(System.Math.Abs(d) - 360) < 0.01f);
         public int GetHashCode((float, float, float, float) v) => 0;
     }
+
+    [Fact]
+    public void XBringsTheHeldItemOnceAndTouchingItUsesIt()
+    {
+        StartStage(itemNo: 1);
+        for (int i = 0; i < 6; i++) Drop(3);
+        Run("wait 1", "press X", "press X");
+        Transform[] items = GameObject.Find("CanvasGame").transform.Cast<Transform>().Where(t => t.gameObject.name == "SpecialItem(Clone)").ToArray();
+        Assert.Single(items);
+        Assert.Equal((-400f, 200f), (items[0].localPosition.x, items[0].localPosition.y));
+        Assert.Equal("Cure", items[0].GetComponent<Image>().sprite.name);
+        Assert.Contains("SE: SPITEM", Run("press Space", "wait 45"));
+        Assert.Equal(40 + 50, Player1.GetHP());
+        Assert.Equal(30 + 10, Player1.GetTension());
+        Assert.Equal((0, true), (Player().itemNo, Player().itemCanBuy));
+    }
+
+    [Fact]
+    public void EachEffectDoesWhatItsClassSays()
+    {
+        StartStage();
+        PlayerSTAGE1 player = Player1;
+        Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+        void Use(int itemNo) => ItemMasterData.GetValue(itemNo).effect.Use(player);
+        for (int i = 0; i < 8; i++) Drop(3);
+        Run("wait 1");
+        Use(1);
+        Assert.Equal(20 + 50, player.GetHP());
+        Use(2);
+        Assert.Equal(80000 + 20000, player.jumpForce);
+        Use(3);
+        Assert.Equal(0.5f, player.transform.localScale.x);
+        Use(6);
+        Assert.Equal((100000 + 300, 100f, 1.5f), (player.jumpForce, player.GetHP(), player.transform.localScale.x));
+        Use(8);
+        Assert.Equal(RigidbodyConstraints2D.None, body.constraints);
+        Assert.Contains("Message: ← → : 左右移動", Run("wait 1"));
+        Use(5);
+        string screen = Run("wait 1");
+        Assert.Contains("[image] Player/Equipment: Gun", screen);
+        Assert.Contains("Message: x : SHOOT", screen);
+        Use(4);
+        screen = Run("wait 1");
+        Assert.Contains("[image] Player/Equipment: Shield", screen);
+        Assert.Contains("Message: パリピから5回守ってくれる", screen);
+        body.constraints = RigidbodyConstraints2D.FreezePositionX;
+        for (int i = 0; i < 5; i++) Drop(3);
+        Run("wait 1");
+        Use(7);
+        Assert.Equal((100f, RigidbodyConstraints2D.None, 0.25f), (player.GetHP(), body.constraints, Manager.specialYuriValue));
+        Assert.Contains("[image] Player/Equipment: Shield", Run("wait 1"));
+    }
+
+    [Fact]
+    public void ShieldTakesFiveHitsThenBreaks()
+    {
+        StartStage();
+        ItemMasterData.GetValue(4).effect.Use(Player1);
+        for (int i = 0; i < 4; i++)
+        {
+            Drop(3);
+            Assert.Contains("SE: REFLECT", Run("wait 1"));
+        }
+        Drop(3);
+        string screen = Run("wait 1");
+        Assert.Contains("SE: DEEQUIP", screen);
+        Assert.Contains("CanvasGame/Message: \n", screen + "\n");
+        Assert.DoesNotContain("Equipment", screen);
+        Assert.Equal((100f, 25f), (Player1.GetHP(), Player1.GetTension()));
+        Drop(3);
+        Assert.Contains("CanvasGame/HP: 90", Run("wait 1"));
+    }
+
+    [Fact]
+    public void GunShootsForScoreAndItsBulletsKillEnemies()
+    {
+        StartStage();
+        ItemMasterData.GetValue(5).effect.Use(Player1);
+        GameManagerSTAGE1.score = 49999;
+        Assert.DoesNotContain("LASER", Run("press X"));
+        GameManagerSTAGE1.score = 100000;
+        Assert.Contains("SE: LASER", Run("press X"));
+        Assert.Equal(50000, GameManagerSTAGE1.score);
+        Transform bullet = GameObject.Find("Bullet(Clone)").transform;
+        GameObject enemy = Drop(3);
+        enemy.transform.position = bullet.position + new Vector3(60, 0, 0);
+        Assert.Contains("SE: SCREAM", Run("wait 1"));
+        Run("wait 1");
+        Assert.True(bullet == null && enemy == null);
+        Assert.Equal(10, Player1.GetTension());
+        Run("press X");
+        Assert.NotNull(GameObject.Find("Bullet(Clone)"));
+        Run("wait 60");
+        Assert.Null(GameObject.Find("Bullet(Clone)"));
+    }
+
+    [Fact]
+    public void FullTensionBringsTheIceThatTriplesScoresForTenSeconds()
+    {
+        StartStage();
+        for (int i = 0; i < 20; i++) Drop(2);
+        string screen = Run("wait 1");
+        Assert.Contains("SE: 3xIce", screen);
+        Assert.Contains("[image] CanvasGame/Ice(Clone): Ice", screen);
+        Assert.Equal(0, Player1.GetTension());
+        Drop(0);
+        Assert.Contains("ScoreFlush: + " + (50 + 100 * 20) * 3, Run("wait 1"));
+        screen = Run("wait 600");
+        Assert.Contains("SE: LOSS", screen);
+        Assert.DoesNotContain("Ice(Clone)", screen);
+        Drop(0);
+        Assert.Contains("ScoreFlush: + " + (50 + 100 * 21), Run("wait 1"));
+        Player1.Add_Tension(100);
+        Assert.Contains("SE: 3xIce", Run("wait 1"));
+    }
 }
