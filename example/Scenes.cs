@@ -19,6 +19,7 @@ public static partial class Scenes
         Engine.scenes["ShopSceneBGM"] = ShopBGM;
         Engine.scenes["ShopSceneSprite"] = () => ShopMenu(Make("Canvas"));
         Engine.scenes["STAGE1"] = Stage1;
+        Engine.scenes["ResultScene"] = Result;
     }
 
     // PlayerInfo and AudioManager keep themselves across scenes; a scene brings them only when none is kept yet.
@@ -251,5 +252,22 @@ public static partial class Scenes
         GameObject item = Body(name, prefabs, "Item", "Sprites/Stage/" + name, 60);
         item.AddComponent<MoveItems>().point = point;
         return item;
+    }
+
+    static void Result()
+    {
+        Kept();
+        GameObject canvas = Make("Canvas");
+        ResultManagementScript result = Make("ResultManager", canvas).AddComponent<ResultManagementScript>();
+        result.playerImage = Picture("PlayerImage", canvas);
+        result.scoreText = Label("Score", canvas);
+        result.rankingText = Label("Ranking", canvas);
+        result.rankInObj = Picture("RankIn", canvas, "Sprites/RankIn").gameObject;
+        result.seniUI = Make("Transition", canvas, false);
+        Label("Yuri", canvas).gameObject.AddComponent<SlideNumberEffectControllerYuri>();
+        Text comment = Label("Comment", canvas);
+        comment.gameObject.AddComponent<SetResultComment>().resText = comment;
+        Click("Restart", canvas, result.RestartButtonClicked);
+        Click("Title", canvas, result.TitleButtonClicked);
     }
 }

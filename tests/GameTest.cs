@@ -42,4 +42,27 @@ public abstract class GameTest
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+    protected string StartStage(int bgmNo = 0, int itemNo = 0, int coin = 0, int yuri = 0, string ranking = null)
+    {
+        var player = NewPlayer();
+        (player.bgmNo, player.itemNo, player.itemCanBuy, player.coin, player.yuri) = (bgmNo, itemNo, itemNo == 0, coin, yuri);
+        Saved(player, ranking);
+        Start();
+        Run("click StartButton");
+        return Run("wait 94");
+    }
+
+    protected static PlayerSTAGE1 Player1 => Find<PlayerSTAGE1>("Player");
+    protected static GameManagerSTAGE1 Manager => Find<GameManagerSTAGE1>("GameManagerSTAGE1");
+
+    // A copy of one of the spawner's prefabs (0 coin, 1 red coin, 2 lily, 3 enemy) where the player stands.
+    protected static GameObject Drop(int index)
+    {
+        SpawnerScript spawner = Find<SpawnerScript>("Spawner");
+        GameObject item = Object.Instantiate(spawner.items[index]);
+        item.transform.SetParent(spawner.transform, false);
+        item.transform.position = Player1.transform.position;
+        return item;
+    }
 }

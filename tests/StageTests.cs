@@ -6,29 +6,6 @@ using Xunit;
 
 public class StageTests : GameTest
 {
-    protected string StartStage(int bgmNo = 0, int itemNo = 0, int coin = 0, int yuri = 0)
-    {
-        var player = NewPlayer();
-        (player.bgmNo, player.itemNo, player.itemCanBuy, player.coin, player.yuri) = (bgmNo, itemNo, itemNo == 0, coin, yuri);
-        Saved(player);
-        Start();
-        Run("click StartButton");
-        return Run("wait 94");
-    }
-
-    protected static PlayerSTAGE1 Player1 => Find<PlayerSTAGE1>("Player");
-    protected static GameManagerSTAGE1 Manager => Find<GameManagerSTAGE1>("GameManagerSTAGE1");
-
-    // A copy of one of the spawner's prefabs (0 coin, 1 red coin, 2 lily, 3 enemy) where the player stands.
-    protected static GameObject Drop(int index)
-    {
-        SpawnerScript spawner = Find<SpawnerScript>("Spawner");
-        GameObject item = Object.Instantiate(spawner.items[index]);
-        item.transform.SetParent(spawner.transform, false);
-        item.transform.position = Player1.transform.position;
-        return item;
-    }
-
     [Fact]
     public void StartShowsTheHud()
     {
@@ -112,9 +89,9 @@ public class StageTests : GameTest
     [Fact]
     public void SpawnsFollowTheScoreAndStayFew()
     {
+        Random.InitState(5);
         StartStage();
         Player1.GetComponent<BoxCollider2D>().enabled = false;
-        Random.InitState(5);
         Transform spawner = GameObject.Find("Spawner").transform;
         int most = 0;
         System.Collections.Generic.HashSet<string> Spawned(int score, int frames)
