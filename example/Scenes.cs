@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// The scenes, built in code as the editor's scene files would hold them: the objects, names,
 /// tags, layers and inspector values that the scripts use, and the buttons' wiring.
 /// </summary>
-public static partial class Scenes
+public static class Scenes
 {
     public static void Register()
     {
@@ -37,12 +37,7 @@ public static partial class Scenes
         return g;
     }
 
-    static Text Label(string name, GameObject parent, string text = "")
-    {
-        Text label = Make(name, parent).AddComponent<Text>();
-        label.text = text;
-        return label;
-    }
+    static Text Label(string name, GameObject parent) => Make(name, parent).AddComponent<Text>();
 
     static Image Picture(string name, GameObject parent, string sprite = null, bool active = true)
     {
@@ -51,11 +46,10 @@ public static partial class Scenes
         return image;
     }
 
-    static Button Click(string name, GameObject parent, params UnityAction[] calls)
+    static void Click(string name, GameObject parent, params UnityAction[] calls)
     {
         Button button = Make(name, parent).AddComponent<Button>();
         foreach (UnityAction call in calls) button.onClick.AddListener(call);
-        return button;
     }
 
     // The inspector's way to set a private [SerializeField].

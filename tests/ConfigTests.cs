@@ -48,7 +48,7 @@ public class ConfigTests : GameTest
     [Fact]
     public void ListHoldsUnlockedBgmsAndChoosingOneSwitchesTheSprite()
     {
-        Assert.Single(OpenConfig().Split('\n').Where(l => l.StartsWith("[button] BGMContent/")));
+        Assert.Single(OpenConfig().Split('\n'), l => l.StartsWith("[button] BGMContent/"));
         string screen = OpenConfig(12, 3, 4, 1, 2);
         Assert.Equal(3, screen.Split('\n').Count(l => l.StartsWith("[button] BGMContent/")));
         Assert.DoesNotContain("Name: Cyber", screen);

@@ -82,7 +82,7 @@ public class ResultTests : GameTest
         PlayToResult(0);
         Run("wait 130");
         string screen = Run("click Title", "click Title");
-        Assert.Single(screen.Split('\n').Where(l => l == "SE: BACK"));
+        Assert.Single(screen.Split('\n'), l => l == "SE: BACK");
         Assert.False(AudioManager.Instance.AttachBGMSource.isPlaying);
         Run("wait 40");
         Assert.Equal("ResultScene", Scene);

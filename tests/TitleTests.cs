@@ -67,7 +67,7 @@ public class TitleTests : GameTest
         Start();
         Run("wait 200");
         string screen = Run("click StartButton", "click StartButton");
-        Assert.Single(screen.Split('\n').Where(l => l == "SE: TITLE_CALL"));
+        Assert.Single(screen.Split('\n'), l => l == "SE: TITLE_CALL");
         Assert.False(AudioManager.Instance.AttachBGMSource.isPlaying);
         Run("wait 80");
         Assert.Equal("TitleScene", Scene);
