@@ -95,4 +95,15 @@ public class TitleTests : GameTest
         Assert.True(Application.quitRequested);
         Assert.Contains("CoinStatus/Text: 42", Start());
     }
+
+    [Fact]
+    public void UnknownSoundsPlayNothing()
+    {
+        Start();
+        AudioManager.Instance.PlayBGM("Nope", 1);
+        AudioManager.Instance.PlaySE("Nope");
+        string screen = Run("wait 1");
+        Assert.DoesNotContain("BGM:", screen);
+        Assert.DoesNotContain("SE:", screen);
+    }
 }

@@ -8,20 +8,28 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase { }
+    public abstract class UnityEventBase
+    {
+        // As in Unity, a listener that throws is logged and the others still run.
+        protected static void Call(System.Action call)
+        {
+            try { call(); }
+            catch (System.Exception e) { Debug.LogError(e); }
+        }
+    }
 
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void Invoke() => calls.ToList().ForEach(call => call());
+        public void Invoke() => calls.ToList().ForEach(call => Call(() => call()));
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void Invoke(T0 arg0) => calls.ToList().ForEach(call => call(arg0));
+        public void Invoke(T0 arg0) => calls.ToList().ForEach(call => Call(() => call(arg0)));
     }
 }
 
