@@ -24,13 +24,14 @@ public class CreateShopBGM : MonoBehaviour
         {
             Transform button_t = (Instantiate(Resources.Load("Prefabs/BGMListButton")) as GameObject).transform;
             button_t.SetParent(shopContent, false);
-            button_t.GetComponent<ShowBGMData>().SetBGMData(id);
+            ShowBGMData bgm = button_t.GetComponent<ShowBGMData>();
+            bgm.SetBGMData(id);
             button_t.GetComponent<Button>().onClick.AddListener(() =>
             {
                 yesNoCanvas.SetActive(true);
                 yesNoCanvas.GetComponent<ShowBGMData>().SetBGMData(id);
             });
-            bgms.Add(button_t.GetComponent<ShowBGMData>());
+            bgms.Add(bgm);
         }
         YuriManager yuriManager = GetComponent<YuriManager>();
         // まだ解放していなくて、ユリの書が足りるボタンだけ押せる

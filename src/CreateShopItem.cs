@@ -19,13 +19,14 @@ public class CreateShopItem : MonoBehaviour
         {
             Transform button_t = (Instantiate(Resources.Load("Prefabs/ShopItemButton")) as GameObject).transform;
             button_t.SetParent(shopContent, false);
-            button_t.GetComponent<ShowItemData>().SetItemData(id);
+            ShowItemData item = button_t.GetComponent<ShowItemData>();
+            item.SetItemData(id);
             button_t.GetComponent<Button>().onClick.AddListener(() =>
             {
                 yesNoCanvas.SetActive(true);
                 yesNoCanvas.GetComponent<ShowItemData>().SetItemData(id);
             });
-            items.Add(button_t.GetComponent<ShowItemData>());
+            items.Add(item);
         }
         CoinManager coinManager = GetComponent<CoinManager>();
         // 買える状態で、コインが足りるボタンだけ押せる

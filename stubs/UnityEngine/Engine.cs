@@ -120,7 +120,7 @@ namespace UnityEngine
             holdAwake++;
             try { scenes[scene](); }
             finally { holdAwake--; }
-            foreach (GameObject g in objects.ToList()) Awaken(g);
+            foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList()) Awaken(g);
         }
 
         internal static IEnumerable<GameObject> Hierarchy()
