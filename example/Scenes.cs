@@ -196,16 +196,18 @@ public static class Scenes
         gm.itemPrefab = Body("SpecialItem", prefabs, "SpecialItem", null, 100);
         Picture("ImageDamage", canvas).gameObject.AddComponent<FlushController>();
 
+        // Tiles 1600 apart, so a wrap always leaves ground under the player. The top at -345 holds
+        // the player above its -322 floor at every scale the items give (0.5, 1, 1.5).
         for (int i = 0; i < 2; i++)
         {
             GameObject ground = Body("Ground", canvas, "Ground", null, 100, false);
             ground.GetComponent<BoxCollider2D>().size = new Vector2(3200, 100);
-            ground.transform.localPosition = new Vector3(3200 * i, -420, 0);
+            ground.transform.localPosition = new Vector3(1600 * i, -395, 0);
             ground.AddComponent<Ground>();
         }
 
         GameObject playerObject = Body("Player", canvas, "Player", null, 100, false);
-        playerObject.transform.localPosition = new Vector3(-400, -320, 0);
+        playerObject.transform.localPosition = new Vector3(-400, -295, 0);
         Rigidbody2D body = playerObject.AddComponent<Rigidbody2D>();
         body.gravityScale = 200;
         // Sealed: no moving sideways until an item unseals the player.

@@ -29,7 +29,7 @@ public class Ground : MonoBehaviour
         Vector2 groundPos = new Vector2(transform.localPosition.x - groundSpeed, transform.localPosition.y);
         transform.localPosition = groundPos;
 
-        // Two tiles 3200 apart. One passing -1600 jumps ahead by 3200 and keeps its overshoot,
+        // Two tiles 1600 apart. One passing -1600 jumps ahead by 3200 and keeps its overshoot,
         // e.g. -1610 becomes 1590.
         if (transform.localPosition.x <= -1600f)
         {

@@ -56,6 +56,34 @@ public class StageTests : GameTest
         Assert.Contains("SE: UEI", Run("press Space"));
     }
 
+    // Played on past the ground's wraps: Space jumps at every landing and X brings the held item in reach.
+    [Fact]
+    public void TheSealedPlayerKeepsItsGroundAndReachesTheHeldItem()
+    {
+        StartStage(itemNo: 4);
+        Transform player = Player1.transform;
+        string screen = "";
+        for (int frame = 0; frame < 1500; frame += 91)
+        {
+            if (frame >= 400 && frame < 491) Run("press X");
+            Assert.Contains("SE: UEI", Run("press Space"));
+            screen += Run("wait 90");
+            Assert.Equal(-400, player.localPosition.x);
+        }
+        Assert.Contains("SE: SPITEM", screen);
+        Assert.Equal(0, Player().itemNo);
+    }
+
+    [Fact]
+    public void AfterTheScaleItemSpaceStillJumps()
+    {
+        StartStage(itemNo: 3);
+        Run("press X");
+        Assert.Contains("SE: SPITEM", Run("press Space", "wait 90"));
+        Assert.Equal(0.5f, Player1.transform.localScale.x);
+        for (int i = 0; i < 10; i++) Assert.Contains("SE: UEI", Run("press Space", "wait 90"));
+    }
+
     [Fact]
     public void ArrowsMoveOnlyOnceUnsealedAndWithinBounds()
     {

@@ -94,8 +94,11 @@ namespace UnityEngine
             return px > 0 && py > 0;
         }
 
+        // A push-out keeps to the axes the constraints leave free, as in Unity.
         static void PushOut(Rigidbody2D body, Vector2 push)
         {
+            if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) push.x = 0;
+            if ((body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) push.y = 0;
             body.transform.position += (Vector3)push;
             if (push.x * body.velocity.x < 0) body.velocity.x = 0;
             if (push.y * body.velocity.y < 0) body.velocity.y = 0;
