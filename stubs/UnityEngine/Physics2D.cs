@@ -51,8 +51,7 @@ namespace UnityEngine
             {
                 body.velocity += body.force * (dt / body.mass) + gravity * (body.gravityScale * dt);
                 body.force = Vector2.zero;
-                if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) body.velocity.x = 0;
-                if ((body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) body.velocity.y = 0;
+                body.velocity = Free(body, body.velocity);
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
             List<BoxCollider2D> colliders = live.SelectMany(g => g.components.OfType<BoxCollider2D>()).Where(c => c.enabled).ToList();
@@ -94,11 +93,17 @@ namespace UnityEngine
             return px > 0 && py > 0;
         }
 
-        // A push-out keeps to the axes the constraints leave free, as in Unity.
+        // A move, pushes out included, keeps to the axes that the constraints leave free, as in Unity.
+        static Vector2 Free(Rigidbody2D body, Vector2 move)
+        {
+            if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) move.x = 0;
+            if ((body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) move.y = 0;
+            return move;
+        }
+
         static void PushOut(Rigidbody2D body, Vector2 push)
         {
-            if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) push.x = 0;
-            if ((body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) push.y = 0;
+            push = Free(body, push);
             body.transform.position += (Vector3)push;
             if (push.x * body.velocity.x < 0) body.velocity.x = 0;
             if (push.y * body.velocity.y < 0) body.velocity.y = 0;
