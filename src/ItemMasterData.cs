@@ -30,7 +30,8 @@ public class ItemMasterData : ScriptableObject
     }
     public static int GetLength()
     {
-        return dictionary.Count;
+        // Before the first GetValue the table is not built yet, so the asset's entries are counted.
+        return dictionary == null ? (Resources.Load("ItemMasterData") as ItemMasterData).data.Length : dictionary.Count;
     }
 }
 [System.Serializable]

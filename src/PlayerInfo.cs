@@ -21,11 +21,11 @@ public class PlayerInfo : SingletonMonoBehaviour<PlayerInfo>
 
     private void Awake()
     {
-        // Only the first instance stays. A later copy removes just this component, and its
-        // GameObject is left in place.
+        // Only the first instance stays. A later copy goes with its GameObject, so a lookup by name
+        // finds the kept one.
         if (this != Instance)
         {
-            Destroy(this);
+            Destroy(this.gameObject);
             return;
         }
         DontDestroyOnLoad(this.gameObject);

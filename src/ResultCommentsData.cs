@@ -23,8 +23,8 @@ public class ResultCommentsData : ScriptableObject {
     }
 
 	public static int GetLength() {
-		// Valid only after GetValue has run once; before that the dictionary is null.
-		return dictionary.Count;
+		// Before the first GetValue the table is not built yet, so the asset's entries are counted.
+		return dictionary == null ? (Resources.Load("ResultCommentsData") as ResultCommentsData).data.Length : dictionary.Count;
 	}
 }
 

@@ -24,8 +24,8 @@ public class SpriteMasterData : ScriptableObject {
     }
 
 	public static int GetLength() {
-		// Needs a prior GetValue call, otherwise the dictionary is null.
-		return dictionary.Count;
+		// Before the first GetValue the table is not built yet, so the asset's entries are counted.
+		return dictionary == null ? (Resources.Load("SpriteMasterData") as SpriteMasterData).data.Length : dictionary.Count;
 	}
 }
 

@@ -60,10 +60,10 @@ public class YuriManager : MonoBehaviour
         //YesでBGMを購入、Noで戻る
         yesNoCanvas.transform.Find("YesNoPanel/Yes").GetComponent<Button>().onClick.AddListener(() =>
         {
-            // SubYuri does nothing when the price is negative or larger than the balance.
-            SubYuri(yesNoCanvas.GetComponent<ShowBGMData>().GetPrice);
-            // The index is the BGM id; 0 means locked and 1 means unlocked.
-            if (this.res.unlockBGM[yesNoCanvas.GetComponent<ShowBGMData>().GetId] == 0)
+            // The index is the BGM id; 0 means locked and 1 means unlocked. A locked track is paid
+            // for first, and stays locked when SubYuri refuses (a negative price or short balance).
+            if (this.res.unlockBGM[yesNoCanvas.GetComponent<ShowBGMData>().GetId] == 0
+                && SubYuri(yesNoCanvas.GetComponent<ShowBGMData>().GetPrice))
             {
                 this.res.unlockBGM[yesNoCanvas.GetComponent<ShowBGMData>().GetId] = 1;
                 PlayerPrefsUtils.SetObject<Info>("PLAYER", this.res);
@@ -109,19 +109,20 @@ public class YuriManager : MonoBehaviour
         ChangeYuri(LoadYuri() + yuri);
     }
 
-    private void SubYuri(int yuri)
+    private bool SubYuri(int yuri)
     {
         if (yuri < 0)
         {
-            return;
+            return false;
         }
         // Turns down a spend that would go below zero, for example 30 owned and 50 asked.
         if (LoadYuri() - yuri < 0)
         {
-            return;
+            return false;
         }
         //    現在の値を取得し引数の値を減らして（ChangeYuri）を呼ぶ
         ChangeYuri(LoadYuri() - yuri);
+        return true;
     }
 
 }
