@@ -43,8 +43,8 @@ public class Enemy : MonoBehaviour
         // The factor is fixed once per enemy from the items taken so far. E.g. 20 items gives a
         // range of 1.2 to 3 - 1 + 0.067 = 2.067, and 0 items gives 1 to 3. The subtracted term is
         // capped at 2.
-        float minSpeed = baseMinSpeed + (float)itemCount / 100.0f;
-        float maxSpeed = baseMaxSpeed - (float)Mathf.Min(2.0f, itemCount / 20.0f) + (float)itemCount / 300.0f;
+        float minSpeed = baseMinSpeed + itemCount / 100.0f;
+        float maxSpeed = baseMaxSpeed - Mathf.Min(2.0f, itemCount / 20.0f) + itemCount / 300.0f;
         speedCorrectionFactor = Random.Range(minSpeed, maxSpeed);
     }
     private void Move()

@@ -210,12 +210,11 @@ public class GameManagerSTAGE1 : MonoBehaviour
     // UpdateでUI反映
     private void ChangeUI()
     {
-        var unused_a = itemSprite.GetComponent<Image>().sprite;
         scoreText.GetComponent<Text>().text = score.ToString();
         hpText.GetComponent<Text>().text = player.GetHP().ToString();
         // HP and tension are read on a 0–100 scale, e.g. HP 75 gives a fill of 0.75.
-        hpBar.GetComponent<Image>().fillAmount = (float)player.GetHP() / 100;
-        tensionBar.GetComponent<Image>().fillAmount = (float)player.GetTension() / 100;
+        hpBar.GetComponent<Image>().fillAmount = player.GetHP() / 100;
+        tensionBar.GetComponent<Image>().fillAmount = player.GetTension() / 100;
         if (playerInfo.itemNo == 0)
         {
             itemSprite.gameObject.SetActive(false);
