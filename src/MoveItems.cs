@@ -39,8 +39,8 @@ public class MoveItems : MonoBehaviour
         }
 
         //左方向に直進
-        Vector2 enemyPos = new Vector2(transform.localPosition.x - speed, transform.localPosition.y);
-        transform.localPosition = enemyPos;
+        Vector2 itemPos = new Vector2(transform.localPosition.x - speed, transform.localPosition.y);
+        transform.localPosition = itemPos;
 
         //画面外の場合は削除
         if (transform.localPosition.x <= deletePointX)

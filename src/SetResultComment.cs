@@ -19,8 +19,8 @@ public class SetResultComment : MonoBehaviour {
 		} else {
 			maxVal = 15;
 		}
-    int Random = UnityEngine.Random.Range(0,maxVal);
-    resText.text = ResultCommentsData.GetValue( Random ).text;
+    int commentId = UnityEngine.Random.Range(0,maxVal);
+    resText.text = ResultCommentsData.GetValue( commentId ).text;
 	}
 
 	void Update () {

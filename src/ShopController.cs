@@ -38,10 +38,10 @@ public class ShopController : MonoBehaviour
         {
             Debug.Log(e.Message);
         }
-        CoinManager ammount = GetComponent<CoinManager>();
-        CreateShopItem food = GetComponent<CreateShopItem>();
+        CoinManager coinManager = GetComponent<CoinManager>();
+        CreateShopItem createShopItem = GetComponent<CreateShopItem>();
         // CreateShopItem.Init runs first, and its result goes into CoinManager.Init.
-        ammount.Init(food.Init());
+        coinManager.Init(createShopItem.Init());
     }
 
     
